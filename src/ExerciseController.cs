@@ -40,6 +40,7 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 	/// </summary>
 	void Start () {
 		langServer = LanguageServer.Instance;
+		langServer.LoadExercisesData ();
 
 		// Unbind if exist
 		if (screenServer != null) {
@@ -467,7 +468,7 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 	/// the remaining audio time runs out.
 	/// </summary>
 	private void OnChangedAudioVolume(float volume){
-		if (lastData.Type == ExerciseType.Text && audioController.IsPlaying()) {
+		if (lastData != null && lastData.Type == ExerciseType.Text && audioController.IsPlaying()) {
 			if (volume < 0.1f) {
 				annaController.LaunchAnimation (lastData.Data ["anim_trigger_idle"]);
 				CancelInvoke ("OnEndAudioText");

@@ -126,14 +126,14 @@ public class LanguageServer {
 	}
 
 	/// <summary>
-	/// The lookup ignores case. When the id is unknown, the id itself is returned, so missing
-	/// translations show their key.
+	/// The lookup ignores case. When the id is unknown, or the current language's file lacks it, the
+	/// id itself is returned, so missing translations show their key.
 	/// </summary>
 	public string Get(string textID) {
 		if (Language < 0 || !text.ContainsKey (textID.ToLowerInvariant ())) {
 			return textID;
 		}
-		return ((String[])text [textID.ToLowerInvariant ()]) [_language];
+		return ((String[])text [textID.ToLowerInvariant ()]) [_language] ?? textID;
 	}
 
 	public static Dictionary<string,ExerciseGroupData[]> textExercises {get;private set;}

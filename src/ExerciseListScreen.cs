@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ExerciseListScreen : UIScreen, IClient<ScreenServer> {
+
+	void Start () {
+		ScreenServer.AddClient (this);
+	}
+
+	void OnDestroy(){
+		ScreenServer.RemoveClient (this);
+	}
+
+	public void Serve(ScreenServer service) {
+		if(service != null)
+			service.SetExerciseListScreen (this);
+	}
+}
