@@ -54,8 +54,6 @@ static class Program
 		return images;
 	}
 
-	static Animator Prop(string name, GameObject anna) => Add<Animator>(name, anna);
-
 	static void Main()
 	{
 		// Services
@@ -74,10 +72,10 @@ static class Program
 		var annaController = anna.AddComponent<AnnaController>();
 		annaController.Glasses = Make("Glasses", anna);
 		annaController.Chair = Make("Chair", anna);
-		annaController.CorkStopper = Prop("CorkStopper", anna).gameObject;
-		annaController.Fragance = Prop("Fragance", anna).gameObject;
-		annaController.Lectern = Prop("Lectern", anna).gameObject;
-		annaController.Spine = Prop("Spine", anna).gameObject;
+		annaController.CorkStopper = Add<Animator>("CorkStopper", anna).gameObject;
+		annaController.Fragance = Add<Animator>("Fragance", anna).gameObject;
+		annaController.Lectern = Add<Animator>("Lectern", anna).gameObject;
+		annaController.Spine = Add<Animator>("Spine", anna).gameObject;
 
 		// The camera rig
 		var cameraRig = Make("CameraRig");
