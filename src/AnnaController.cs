@@ -87,6 +87,7 @@ public class AnnaController : CService<AnnaController>, IClient<AudioController>
 	/// </summary>
 	public void LaunchInitAnimation()
 	{
+		gameObject.SetActive(true);
 		animator.SetTrigger(initAnimTrigger);
 		audioController.PlayWelcome();
 	}

@@ -85,6 +85,7 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 		if(elementsTongueTwister != null)
 			elementsTongueTwister.OnTongueTwisterChanged -= OnTongueTwisterElementsChanged;
 		ElementsTongueTwister.RemoveClient(this);
+		TongueTwisterCircles.RemoveClient(this);
 
 		base.OnDestroy ();
 	}

@@ -74,5 +74,7 @@ public class FPSCounter : MonoBehaviour
 	{
 		bActive = !bActive;
 		textFPS.enabled = bActive;
+		lastInterval = Time.realtimeSinceStartup;
+		frames = 0;
 	}
 }

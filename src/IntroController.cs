@@ -33,7 +33,6 @@ public class IntroController : MonoBehaviour, IClient<AudioController>, IClient<
 
 		// Added after the other listeners, so the explication follows their reaction to the end.
 		annaController.OnEndAnimation += OnEndGreeting;
-		annaController.gameObject.SetActive (true);
 		annaController.LaunchInitAnimation ();
 		cameraController.LaunchInitAnimation ();
 	}

@@ -12,7 +12,7 @@ public class SmallJobTests
 	[Fact]
 	public void F12ShowsAndHidesTheFrameRate()
 	{
-		string output = Game.FromMain("key F12", "wait 1", "key F12", "wait 1");
+		string output = Game.FromMain("key F12", "wait 2", "key F12", "wait 1");
 		Game.InOrder(output, "FPS shown", "FPS colour (0, 1, 0, 1)", " fps\"", "FPS hidden");
 		Assert.Contains("FPS text \"50 fps\"", output);
 	}

@@ -145,8 +145,11 @@ namespace UnityEngine
 
 		private float Length => lengths.TryGetValue(state, out float length) ? length : DefaultLength;
 
+		// As in the engine, an animator whose object is inactive drops the trigger.
 		public void SetTrigger(string name)
 		{
+			if (!isActiveAndEnabled)
+				return;
 			state = name;
 			stateTime = 0;
 			ended = false;
