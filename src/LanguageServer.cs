@@ -50,8 +50,8 @@ public class LanguageServer {
 	private LanguageServer() {
 		// Cargo los idiomas disponibles
 		TextAsset txtLang=Resources.Load (Filenames.LanguageFile) as TextAsset;
-		JsonData jsonvale=JsonMapper.ToObject(txtLang.text);
-		JsonData langs = jsonvale ["MultiLang"] ["langs"];
+		JsonData jsonValue=JsonMapper.ToObject(txtLang.text);
+		JsonData langs = jsonValue ["MultiLang"] ["langs"];
 		LanguageOptions = new LanguageOption[langs.Count];
 		for (int i = 0; i < langs.Count; i++) {
 			LanguageOptions [i] = new LanguageOption (langs[i] ["code"].ToString(), langs[i] ["name"].ToString());
@@ -113,14 +113,14 @@ public class LanguageServer {
 			if(txtLang == null){
 				continue;
 			}
-			JsonData jsonvale=JsonMapper.ToObject(txtLang.text);
-			JsonData javs = jsonvale ["MultiLang"] ["strings"];
-			for (int j = 0; j < javs.Count; j++) {
-				string key = javs[j]["id"].ToString().ToLowerInvariant();
+			JsonData jsonValue=JsonMapper.ToObject(txtLang.text);
+			JsonData jsonStrings = jsonValue ["MultiLang"] ["strings"];
+			for (int j = 0; j < jsonStrings.Count; j++) {
+				string key = jsonStrings[j]["id"].ToString().ToLowerInvariant();
 				if (text [key] == null) {
 					text [key] = new String[LanguageOptions.Length];
 				}
-				((String[])text [key]) [i] = javs[j]["value"].ToString();
+				((String[])text [key]) [i] = jsonStrings[j]["value"].ToString();
 			}
 		}
 	}
