@@ -175,9 +175,9 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 	}
 
 	public void LaunchNextExercise(){
-		string next = (lastGroup).ToString ("00");
-		string nextEx = (lastExercise+1).ToString ("00");
-		LaunchExercise (next, nextEx);
+		string groupId = (lastGroup).ToString ("00");
+		string exerciseId = (lastExercise+1).ToString ("00");
+		LaunchExercise (groupId, exerciseId);
 	}
 
 	/// <summary>
@@ -185,17 +185,17 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 	/// That relies on the exercise ids running from 01 up to Count with no gaps.
 	/// </summary>
 	public void LaunchPreviousExercise(){
-		string next = (lastGroup).ToString ("00");
-		string nextEx;
+		string groupId = (lastGroup).ToString ("00");
+		string exerciseId;
 		if (lastExercise > 1) {
-			nextEx = (lastExercise - 1).ToString ("00");
+			exerciseId = (lastExercise - 1).ToString ("00");
 		} else {
 			// Guardo ejercicios del anterior grupo
-			ExerciseGroupData prevEx = langServer.GetExercisesData ((lastGroup-1).ToString("00"));
-			if(prevEx != null)
+			ExerciseGroupData prevGroup = langServer.GetExercisesData ((lastGroup-1).ToString("00"));
+			if(prevGroup != null)
 			{
-				next = (lastGroup-1).ToString("00");
-				nextEx = prevEx.ExerciseList.Count.ToString("00");
+				groupId = (lastGroup-1).ToString("00");
+				exerciseId = prevGroup.ExerciseList.Count.ToString("00");
 			}
 			else{
 				audioController.StopAudio ();
@@ -203,7 +203,7 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 				return;
 			}
 		}
-		LaunchExercise (next, nextEx);
+		LaunchExercise (groupId, exerciseId);
 	}
 
 	/// <summary>
@@ -226,7 +226,7 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 		audioController.EnableAudioButton (true);
 
 		// Establece el audio de título grande del ejercicio
-		float fileSize = audioController.SetAndPlayExerciseTitle (lastData.BigTitleAudioName);
+		float titleLength = audioController.SetAndPlayExerciseTitle (lastData.BigTitleAudioName);
 
 		switch(lastData.Type)
 		{
@@ -250,7 +250,7 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 				StartCoroutine (annaController.SetLectern (lastData.Data ["anim_lectern"]));
 			}
 
-			StartCoroutine (ShowAnimation (fileSize));
+			StartCoroutine (ShowAnimation (titleLength));
 			break;
 
 		case ExerciseType.Text:
@@ -262,7 +262,7 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 			} else {
 				StartCoroutine (annaController.SetAnimation (lastData.Data ["anim_trigger_idle"]));
 			}
-			StartCoroutine (ShowReadText (fileSize));
+			StartCoroutine (ShowReadText (titleLength));
 			break;
 
 		case ExerciseType.TongueTwister:
@@ -270,11 +270,11 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 			// and the camera are used.
 			annaController.gameObject.SetActive (false);
 			cameraController.SetTongueTwister ();
-			StartCoroutine (ShowTongueTwister (fileSize));
+			StartCoroutine (ShowTongueTwister (titleLength));
 			break;
 
 		case ExerciseType.Images:
-			StartCoroutine (ShowImages (fileSize));
+			StartCoroutine (ShowImages (titleLength));
 			break;
 		}
 	}
@@ -334,9 +334,9 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 		elementsReadText.SetText (lastData.Data ["text1"]);
 		elementsReadText.gameObject.SetActive (true);
 
-		float currSize = audioController.PlayExerciseAudioIndex (0);
+		float audioLength = audioController.PlayExerciseAudioIndex (0);
 		// This returns the character to idle when this clip's length has elapsed.
-		Invoke ("OnEndAudioText", currSize);
+		Invoke ("OnEndAudioText", audioLength);
 	}
 
 	/// <summary>
@@ -345,11 +345,11 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 	public void OnReadElementsChanged(int index){
 		elementsReadText.SetText (lastData.Data ["text" + (index+1)]);
 
-		float currSize = audioController.PlayExerciseAudioIndex (index);
+		float audioLength = audioController.PlayExerciseAudioIndex (index);
 		if (audioController.GetVolume () > 0.1f) {
 			CancelInvoke ("OnEndAudioText");
 			annaController.LaunchAnimation (lastData.Data ["anim_trigger"]);
-			Invoke ("OnEndAudioText", currSize);
+			Invoke ("OnEndAudioText", audioLength);
 		}
 	}
 
@@ -372,12 +372,12 @@ public class ExerciseController : CService<ExerciseController>, IClient<AudioCon
 		elementsImages.Activate (lastData.Data ["exercise_id"], showingTimes);
 
 		// Audio
-		float audioLenght = 0;
+		float audioLength = 0;
 		if (lastData.Data.ContainsKey ("audio")) {
-			audioLenght = audioController.SetAndPlayExerciseMain (lastData.Data ["audio"]);
+			audioLength = audioController.SetAndPlayExerciseMain (lastData.Data ["audio"]);
 		}
 
-		Invoke ("OnEndAnimation", audioLenght);
+		Invoke ("OnEndAnimation", audioLength);
 	}
 
 	IEnumerator ShowTongueTwister(float delay){
