@@ -18,7 +18,7 @@ public class AudioController : CService<AudioController>
 	private AudioClip clip;
 
 	private AudioClip exerciseTitleAudio;
-	private AudioClip exerciseMainAuido;
+	private AudioClip exerciseMainAudio;
 
 	private AudioClip[] exerciseAudioList;
 
@@ -76,11 +76,11 @@ public class AudioController : CService<AudioController>
 
 	public float SetAndPlayExerciseMain(string fileName)
 	{
-		exerciseMainAuido = Resources.Load("Exercises/" + fileName) as AudioClip;
-		audioSource.clip = exerciseMainAuido;
+		exerciseMainAudio = Resources.Load("Exercises/" + fileName) as AudioClip;
+		audioSource.clip = exerciseMainAudio;
 		audioSource.Play();
 
-		return exerciseMainAuido.length;
+		return exerciseMainAudio.length;
 	}
 	
 	public void SetExerciseAudioList(string[] fileNames)
@@ -167,10 +167,10 @@ public class AudioController : CService<AudioController>
 			exerciseTitleAudio = null;
 		}
 
-		if (exerciseMainAuido != null)
+		if (exerciseMainAudio != null)
 		{
-			Resources.UnloadAsset(exerciseMainAuido);
-			exerciseMainAuido = null;
+			Resources.UnloadAsset(exerciseMainAudio);
+			exerciseMainAudio = null;
 		}
 
 		if (exerciseAudioList != null)
