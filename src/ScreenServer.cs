@@ -174,9 +174,8 @@ public class ScreenServer : CService<ScreenServer>, IClient<AnnaController> {
 		isClosing = true;
 	}
 
-	public void SetExerciseScreenText(string modutleTile, string exerciseTitle) {
-        string[] titleTexts = new string[] { modutleTile, exerciseTitle };
-        exerciseScreen.SetText(titleTexts);
+	public void SetExerciseScreenText(string moduleTitle, string exerciseTitle) {
+        exerciseScreen.SetText(new string[] { moduleTitle, exerciseTitle });
 	}
 
 	#endregion public methods
