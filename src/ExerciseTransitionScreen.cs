@@ -24,7 +24,7 @@ public class ExerciseTransitionScreen : UIScreen, IClient<ScreenServer>, IClient
 
 	public void Serve(ScreenServer service) {
 		if(service != null)
-			service.SetExerciseTrasitionScreen (this);
+			service.SetExerciseTransitionScreen (this);
 	}
 
 	public void Serve(ExerciseController service) {

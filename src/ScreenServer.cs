@@ -65,7 +65,7 @@ public class ScreenServer : CService<ScreenServer>, IClient<AnnaController> {
 		exerciseScreen = screen;
 	}
 
-	public void SetExerciseTrasitionScreen(UIScreen screen) {
+	public void SetExerciseTransitionScreen(UIScreen screen) {
 		exerciseTransitionScreen = screen;
 	}
 
