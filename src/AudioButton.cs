@@ -14,7 +14,7 @@ public class AudioButton : UIButton, IClient<AudioController> {
 
 	private AudioController audioController;
 
-	private bool isAudioPlaying = true;
+	private bool isAudioOn = true;
 
 	void Start () {
 		image = GetComponent<Image> ();
@@ -29,8 +29,8 @@ public class AudioButton : UIButton, IClient<AudioController> {
 
 	protected override void OnClick ()
 	{
-		isAudioPlaying = !isAudioPlaying;
-		if (isAudioPlaying) {
+		isAudioOn = !isAudioOn;
+		if (isAudioOn) {
 			image.sprite = AudioOn;
 			audioController.SetVolume (1);
 		} else {
@@ -44,7 +44,7 @@ public class AudioButton : UIButton, IClient<AudioController> {
 		{
 			this.audioController = service;
 			audioController.SetAudioButton (this);
-			if (isAudioPlaying) {
+			if (isAudioOn) {
 				audioController.SetVolume (1);
 			} else {
 				audioController.SetVolume (0);
