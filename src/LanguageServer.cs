@@ -169,15 +169,15 @@ public class LanguageServer {
 				// Establezco el título del grupo
 				textExercises[groupId][i].Title = exercisesData [j] ["exercise_group_title"].ToString();
 				// Extraigo los datos de cada ejercicio
-				JsonData singleExercise = exercisesData [j] ["exercises"];
+				JsonData groupExercises = exercisesData [j] ["exercises"];
 				Dictionary<string, ExerciseData> exList = new Dictionary<string, ExerciseData> ();
-				for (int k = 0; k < singleExercise.Count; k++) {
+				for (int k = 0; k < groupExercises.Count; k++) {
 					ExerciseData data = new ExerciseData ();
-					data.BigTitle = singleExercise[k] ["big_title"].ToString ();
-					data.BigTitleAudioName = singleExercise[k] ["big_title_audio"].ToString ();
-					data.Title = singleExercise[k] ["title"].ToString ();
+					data.BigTitle = groupExercises[k] ["big_title"].ToString ();
+					data.BigTitleAudioName = groupExercises[k] ["big_title_audio"].ToString ();
+					data.Title = groupExercises[k] ["title"].ToString ();
 					// An unknown type string falls back to Default.
-					switch(singleExercise[k] ["type"].ToString()){
+					switch(groupExercises[k] ["type"].ToString()){
 					case "text":
 						data.Type = ExerciseType.Text;
 						break;
@@ -193,11 +193,11 @@ public class LanguageServer {
 						break;
 					}
 					data.Data = new Dictionary<string, string> ();
-					JsonData additionalData = singleExercise [k] ["data"];
+					JsonData additionalData = groupExercises [k] ["data"];
 					for (int l = 0; l < additionalData.Count; l++) {
 						data.Data.Add (additionalData [l] ["id"].ToString (), additionalData [l] ["value"].ToString ());
 					}
-					exList.Add (singleExercise [k] ["exercise_id"].ToString (), data);
+					exList.Add (groupExercises [k] ["exercise_id"].ToString (), data);
 
 				}
 				textExercises[groupId][i].ExerciseList = exList;
